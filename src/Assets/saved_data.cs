@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class Saved_Data
+{
+    public int timestamp;
+    public string[] data;
+}
