@@ -1,0 +1,5 @@
+public class GLOBALS
+{
+    // MyProfiler shows its stats while this is on
+    public static bool ENABLE_PROFILING_OUTPUT = true;
+}
