@@ -12,7 +12,8 @@ namespace UnityEngine
         internal bool started;
 
         public T GetComponent<T>() where T : Component {
-            return gameObject.GetComponent<T>();
+            foreach ( Component component in gameObject.components ) if ( component is T found ) return found;
+            return null;
         }
 
         // a missing component is false
@@ -32,18 +33,13 @@ namespace UnityEngine
 
     public class GameObject
     {
-        private List<Component> components = new List<Component>();
+        internal List<Component> components = new List<Component>();
 
         public T AddComponent<T>() where T : Component, new() {
             T component = new T();
             component.gameObject = this;
             components.Add( component );
             return component;
-        }
-
-        public T GetComponent<T>() where T : Component {
-            foreach ( Component component in components ) if ( component is T found ) return found;
-            return null;
         }
 
         // one frame: Start once, the physics steps, Update, LateUpdate
