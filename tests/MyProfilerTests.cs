@@ -25,6 +25,8 @@ public class MyProfilerTests
         Text text = gameObject.AddComponent<Text>();
         gameObject.AddComponent<MyProfiler>();
         Run( gameObject, 30 );
+        // frames within the same millisecond
+        for ( int i = 0; i < 10; i++ ) gameObject.RunFrame( 2 );
         double update = Stat( text.text, "Update Frame Rate" );
         Assert.True( update > 0 );
         Assert.InRange( Stat( text.text, "Physics Frame Rate" ), 2 * update - 0.2, 2 * update + 0.2 );
@@ -39,8 +41,7 @@ public class MyProfilerTests
         gameObject.AddComponent<MyProfiler>();
         Run( gameObject, 5 );
         GLOBALS.ENABLE_PROFILING_OUTPUT = true;
-        Assert.Equal( 0, Stat( text.text, "Update Frame Rate" ) );
-        Assert.Contains( "Total Reserved Memory (MB) = N/A", text.text );
+        Assert.Null( text.text );
     }
 
     [Fact]

@@ -76,7 +76,8 @@ public class MyProfiler: MonoBehaviour
             lastFrameCount = Time.frameCount;
 
             timeUpdateStart = MyUtils.GetTimeMillis();
-            double timeDelta = (timeUpdateStart - timeLastUpdate);
+            // frames within the same millisecond count as 1 ms apart
+            double timeDelta = Math.Max(1, timeUpdateStart - timeLastUpdate);
             timeLastUpdate = timeUpdateStart;
             updateScaler = Math.Exp(-timeDelta / avgFactor );
             avgPhysicsFrameRate = avgPhysicsFrameRate * updateScaler + physicsFrameCount * 1000f/timeDelta * (1 - updateScaler);
@@ -103,6 +104,7 @@ public class MyProfiler: MonoBehaviour
          }
 
         void LateUpdate() {
+            if ( !profilerEnabled ) return;
             double timeDelta = MyUtils.GetTimeMillis() - timeUpdateStart;
             avgUpdateDuration = avgUpdateDuration * updateScaler + timeDelta * (1 - updateScaler);
             
